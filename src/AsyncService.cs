@@ -29,8 +29,7 @@ namespace PulseVideoEncodingService
 
         protected override void OnStart(string[] args)
         {
-            // Handlers are attached on each start and never detached, so a second start would run
-            // them twice.
+            // Handlers are attached on each start and detached on stop.
             Pulse.Backend.Refreshed += Backend_Refreshed;
             Pulse.Backend.Refreshing += Backend_Refreshing;
             _kernel.Start();
@@ -55,6 +54,8 @@ namespace PulseVideoEncodingService
 
         protected override void OnStop()
         {
+            Pulse.Backend.Refreshed -= Backend_Refreshed;
+            Pulse.Backend.Refreshing -= Backend_Refreshing;
             _kernel.Stop();
         }
         protected override void Dispose(bool disposing)

@@ -76,12 +76,15 @@ namespace PulseVideoEncodingService.Tests
                 typeof(AsyncService).GetMethod("OnStart", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, new object[] { new string[0] });
                 WriteSettings("queue-b");
                 Pulse.Backend.Refresh();
+                // A refresh after the service has stopped leaves the kernel stopped.
+                typeof(AsyncService).GetMethod("OnStop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(service, null);
+                Pulse.Backend.Refresh();
             }
             finally
             {
                 Console.SetOut(console);
             }
-            Assert.Equal(new[] { string.Format(_started, "queue-a"), "Video kernel stopped", string.Format(_started, "queue-b") },
+            Assert.Equal(new[] { string.Format(_started, "queue-a"), "Video kernel stopped", string.Format(_started, "queue-b"), "Video kernel stopped" },
                 output.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries));
         }
     }
